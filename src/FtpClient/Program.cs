@@ -11,7 +11,7 @@ namespace Bralalor.Net.Ftp
             System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.ConsoleTraceListener());
             var counter = new TimeCounter();
             counter.Start();
-            using (var client = new FtpClient("172.22.60.126", 21, "ftp", "ftp"))
+            using (var client = new FtpClient(args.Length > 0 ? args[0] : "172.22.60.126", 21, "ftp", "ftp"))
             {
                 client.Connect();
                 client.Login();
