@@ -14,7 +14,7 @@ public class FtpClient(string host, int port, string user, string password) : ID
     public void Connect()
     {
         tcp.Connect(host, port);
-        reader = new StreamReader(tcp.GetStream());
+        reader = new(tcp.GetStream());
         Reply();
     }
 
@@ -50,7 +50,7 @@ public class FtpClient(string host, int port, string user, string password) : ID
         {
             string line;
             while ((line = data.ReadLine()) != null)
-                items.Add(new FtpPathItem(line.Split(' ', 9, StringSplitOptions.RemoveEmptyEntries)[8], line[0] != 'd'));
+                items.AddRange(line.Split(' ', 9, StringSplitOptions.RemoveEmptyEntries).Skip(8).Select(name => new FtpPathItem(name, line[0] != 'd')));
         }
         Reply();
         return items;
@@ -73,7 +73,7 @@ public class FtpClient(string host, int port, string user, string password) : ID
 
     string Send(string command)
     {
-        Trace.WriteLine(command);
+        Trace.WriteLine(command.StartsWith("PASS") ? "PASS" : command);
         tcp.GetStream().Write(Encoding.ASCII.GetBytes(command + "\r\n"));
         return Reply();
     }
@@ -82,7 +82,7 @@ public class FtpClient(string host, int port, string user, string password) : ID
     {
         var line = reader.ReadLine();
         Trace.WriteLine(line);
-        if (line.Length < 4 || line[3] != ' ')
+        if (line.Length < 4 || line[3] != ' ' || !line[..3].All(char.IsDigit))
             return Reply();
         if (line[0] is '4' or '5')
             throw new IOException(line);
